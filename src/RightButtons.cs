@@ -11,6 +11,7 @@ public class RightButtons : MonoBehaviour
 	private void Start()
 	{
 		playerData = PlayerData.Instance;
+		initSound();
 	}
 
 	private void Update()
