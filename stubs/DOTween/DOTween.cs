@@ -125,16 +125,21 @@ namespace DG.Tweening
         // A Catmull-Rom curve from where the target is through the points.
         public static Tween DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
         {
-            return DOTween.Add(target, duration, from => p =>
+            return DOTween.Add(target, duration, from =>
             {
                 List<Vector3> w = new List<Vector3> { from };
                 w.AddRange(path);
-                float f = p * (w.Count - 1);
-                int i = Math.Min((int)f, w.Count - 2);
-                float t = f - i;
-                Vector3 a = w[Math.Max(i - 1, 0)], b = w[i], c = w[i + 1], d = w[Math.Min(i + 2, w.Count - 1)];
-                return 0.5f * (2 * b + (c - a) * t + (2 * a - 5 * b + 4 * c - d) * (t * t) + (3 * b - a - 3 * c + d) * (t * t * t));
-            }).SetEase(Ease.OutQuad);
+                return p => CatmullRom(w, p);
+            });
+        }
+
+        static Vector3 CatmullRom(List<Vector3> w, float p)
+        {
+            float f = p * (w.Count - 1);
+            int i = Math.Min((int)f, w.Count - 2);
+            float t = f - i;
+            Vector3 a = w[Math.Max(i - 1, 0)], b = w[i], c = w[i + 1], d = w[Math.Min(i + 2, w.Count - 1)];
+            return 0.5f * (2 * b + (c - a) * t + (2 * a - 5 * b + 4 * c - d) * (t * t) + (3 * b - a - 3 * c + d) * (t * t * t));
         }
 
         // Random offsets within strength, back at the start when it ends.
