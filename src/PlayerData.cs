@@ -182,8 +182,8 @@ public class PlayerData {
         if (lastSaveDate != null)
         {
             DateTime last = parseDate(lastSaveDate);
-            // Negative if the device clock is now earlier than the last save.
-            lxSeconds = (DateTime.Now - last).TotalSeconds;
+            // Zero if the device clock is now earlier than the last save.
+            lxSeconds = Math.Max(0, (DateTime.Now - last).TotalSeconds);
         }
         else {
             lxSeconds = 0;

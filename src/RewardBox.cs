@@ -137,6 +137,7 @@ public class RewardBox : MonoBehaviour
 		// button.
 		DOTween.Kill("rewardBoxPath", false);
 		moneyText.enabled = false;
+		button.interactable = true;
 		button.transform.position = poss[1];
 		
 		// Ten-second linear Catmull-Rom path through the alternating high and low points.
@@ -146,8 +147,9 @@ public class RewardBox : MonoBehaviour
 	private void onButtonClick()
 	{
 		// Pausing holds the box still while the amount is shown; CompleteButton jumps it to the
-		// path's end 1.2 s later.
+		// path's end 1.2 s later. The button stays off until the next spawn, so a box pays once.
 		DOTween.Pause("rewardBoxPath");
+		button.interactable = false;
 		moneyText.enabled = true;
 		moneyText.text = "+" + buttonMoney;
 		playerData.money = playerData.money + buttonMoney;

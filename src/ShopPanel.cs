@@ -61,9 +61,9 @@ public class ShopPanel : MonoBehaviour {
 				float currScreenWidth = Screen.width;
 				Rect shopRect = rect.rect;
 
-				// A mouse release left of the panel's width, measured from the right screen edge,
-				// slides the shop closed.
-				if (mousePos < currScreenWidth - shopRect.width)
+				// A mouse release left of the panel's width in screen pixels, measured from the right
+				// screen edge, slides the shop closed.
+				if (mousePos < currScreenWidth - shopRect.width * rect.lossyScale.x)
 				{
 					if (shopVisible)
 					{
@@ -77,10 +77,10 @@ public class ShopPanel : MonoBehaviour {
 			if (Advertisement.IsReady(playerData.myPlacementId))
 			{
 				// Checked every frame while the shop is open, so the ad buttons follow the
-				// placement's readiness.
+				// placement's readiness. Rows at MAX keep theirs off.
 				foreach(UpPanel up in upPanelList)
 				{
-					up.UpButton2.interactable = true;
+					up.UpButton2.interactable = up.UpButton1Text.text != "MAX";
 				}
 			}
 			else
@@ -213,8 +213,8 @@ public class ShopPanel : MonoBehaviour {
 			if (up.UpButton1Text.text != "MAX")
 			{
 				int money = int.Parse(up.UpButton1Text.text);
-				// Enabled only when coins strictly exceed the price.
-				if (playerData.money > money)
+				// Enabled when coins reach the price.
+				if (playerData.money >= money)
 				{
 					up.UpButton1.interactable = true;
 				}

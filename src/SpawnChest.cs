@@ -29,6 +29,7 @@ public class Transporter : MonoBehaviour
         objs = new GameObject[count];
         objs[0] = target;
         pos0 = target.transform.position;
+        last_pos0 = pos0;
         Debug.Log("初始位置" + pos0);
         for (int i = 1; i < count; i++)
         {
@@ -36,8 +37,7 @@ public class Transporter : MonoBehaviour
             Debug.Log(i + "位置：" + pos);
             GameObject g = Instantiate(target, pos, target.transform.rotation, transform);
             objs[i] = g;
-            // Slot for a recycled tile. With count 1 the loop never runs and this stays at the
-            // zero vector.
+            // Slot for a recycled tile. With count 1 it stays at pos0.
             last_pos0 = pos;
         }
         Debug.Log("完成");
@@ -46,7 +46,7 @@ public class Transporter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 velocity = Vector3.left * speed;
+        Vector3 velocity = direction * -speed;
         foreach (GameObject g in objs)
         {
             g.GetComponent<Rigidbody>().velocity = velocity;

@@ -109,10 +109,12 @@ public class GameTests
     }
 
     [Fact]
-    public void ShopRefusesTooFewCoinsAndShowsMaxPastTheLastPrice()
+    public void ShopRefusesTooFewCoinsShowsMaxPastTheLastPriceAndMeasuresTapsOnAScaledCanvas()
     {
         data.LevelDict["chest2"] = 10;
         data.LevelDict["chest1"] = 9;
+        // A canvas scaled to half size: the 800 wide panel covers 400 screen pixels.
+        ((RectTransform)GameObject.Find("ShopPanel").transform).lossyScale = new Vector3(0.5f, 0.5f, 1);
         Player.Wait(0.1f);
         ShopPanel shop = Find<ShopPanel>("ShopPanel");
         Assert.Equal("MAX", data.ShopUpPanelDict["chest2"].UpButton1Text.text);
@@ -128,6 +130,13 @@ public class GameTests
         Assert.Equal("MAX", row.UpButton1Text.text);
         Assert.False(row.UpButton1.interactable);
         Assert.Equal(0, data.money);
+
+        shop.SwitchShop();
+        Player.Wait(1);
+        Assert.False(row.UpButton2.interactable);
+        Player.Release(500);
+        Player.Wait(1);
+        Assert.Equal(1480, GameObject.Find("ShopPanel").transform.position.x, 1);
     }
 
     [Fact]
@@ -215,11 +224,15 @@ public class GameTests
         int paid = data.money - before;
         Assert.True(paid > 0);
         Assert.Equal("+" + paid, box.moneyText.text);
+        Assert.Contains("not interactable", Player.Tap("RewardBoxButton"));
+        Assert.Equal(before + paid, data.money);
         Player.Wait(1.5f);
         Assert.True(box.button.transform.position.x > Screen.width);
 
         Player.Tap("AddMoneyButton");
         Assert.Equal(before + paid + 10000, data.money);
+        box.Spawn();
+        Assert.True(box.button.interactable);
     }
 
     [Fact]
