@@ -38,14 +38,14 @@ public static class Game
         Breaker<Chest>(ResourceKeys.chest4, 0.5f, "chest4", 100, ResourceKeys.rawGold, ResourceKeys.rawJewel);
 
         Breaker<RawOre>(ResourceKeys.rawCoal, 0.3f, "rawCoal", 1, ResourceKeys.oreRock, ResourceKeys.oreCoal);
-        Breaker<RawOre>(ResourceKeys.rawIron, 0.3f, "rawIron", 5, ResourceKeys.oreIroe, ResourceKeys.oreGalena);
+        Breaker<RawOre>(ResourceKeys.rawIron, 0.3f, "rawIron", 5, ResourceKeys.oreIron, ResourceKeys.oreGalena);
         Breaker<RawOre>(ResourceKeys.rawLapis, 0.3f, "rawLapis", 10, ResourceKeys.oreLapis);
         Breaker<RawOre>(ResourceKeys.rawGold, 0.3f, "rawGold", 20, ResourceKeys.oreGold);
         Breaker<RawOre>(ResourceKeys.rawJewel, 0.3f, "rawJewel", 50, ResourceKeys.oreDiamond1, ResourceKeys.oreDiamond2, ResourceKeys.oreDiamond3,
             ResourceKeys.oreDiamond4, ResourceKeys.oreEmerald1, ResourceKeys.oreEmerald2, ResourceKeys.oreRuby1, ResourceKeys.oreRuby2);
 
         // Ores: money rising with rarity.
-        string[] ores = { ResourceKeys.oreRock, ResourceKeys.oreCoal, ResourceKeys.oreIroe, ResourceKeys.oreGalena, ResourceKeys.oreLapis,
+        string[] ores = { ResourceKeys.oreRock, ResourceKeys.oreCoal, ResourceKeys.oreIron, ResourceKeys.oreGalena, ResourceKeys.oreLapis,
             ResourceKeys.oreGold, ResourceKeys.oreEmerald1, ResourceKeys.oreEmerald2, ResourceKeys.oreRuby1, ResourceKeys.oreRuby2,
             ResourceKeys.oreDiamond1, ResourceKeys.oreDiamond2, ResourceKeys.oreDiamond3, ResourceKeys.oreDiamond4 };
         int[] money = { 1, 2, 5, 8, 10, 20, 30, 40, 50, 60, 80, 100, 150, 200 };

@@ -47,9 +47,9 @@ public class DailyLogin : MonoBehaviour
     {
         // Status 0 means not shown yet. It is set to 1 at once, so the tween starts only a single
         // time.
-        if (playerData.DailyLongPanelShowStatus == 0)
+        if (playerData.DailyLoginPanelShowStatus == 0)
         {
-            playerData.DailyLongPanelShowStatus = 1;
+            playerData.DailyLoginPanelShowStatus = 1;
 
             Vector3 pos = new Vector3(Screen.width / 2, Screen.height / 2, transform.position.z);
             transform.DOMove(pos, 1).SetDelay(1).SetEase(Ease.InOutElastic);
@@ -179,7 +179,7 @@ public class DailyLogin : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        playerData.DailyLongPanelShowStatus = 2;
+        playerData.DailyLoginPanelShowStatus = 2;
     }
 
 }

@@ -54,7 +54,7 @@ public class PlayerData {
 
     public Dictionary<string, UpPanel> ShopUpPanelDict = new Dictionary<string, UpPanel>();
     // 升级界面是否显示的阶段 0 默认 1已经显示 2已经关闭
-    public int DailyLongPanelShowStatus = 0;
+    public int DailyLoginPanelShowStatus = 0;
     public int OfflinePanelShowStatus = 0;
     /// <summary>
     /// 用来存储克隆出来的chest
@@ -232,7 +232,7 @@ public class PlayerData {
 
     public void Save()
     {
-        // Numbers are written as strings because MyPrefabLoad reads them back with Int32.Parse.
+        // Numbers are written as strings because LoadPrefsInt reads them back with Int32.Parse.
         PlayerPrefs.SetString("player_exp", (exp).ToString());
         PlayerPrefs.SetString("player_money", (money).ToString());
         PlayerPrefs.SetString("chest1", (LevelDict["chest1"]).ToString());
@@ -352,17 +352,17 @@ public class PlayerData {
 
         // Defaults for a fresh install are 10 exp, 1000 money and level 1 for every resource. The
         // ready times fall back to 0.
-        this.exp = MyPrefabLoad("player_exp", 10);
-        this.money = MyPrefabLoad("player_money", 1000);
-        LevelDict["chest1"] = MyPrefabLoad("chest1", 1);
-        LevelDict["chest2"] = MyPrefabLoad("chest2", 1);
-        LevelDict["chest3"] = MyPrefabLoad("chest3", 1);
-        LevelDict["chest4"] = MyPrefabLoad("chest4", 1);
-        LevelDict["rawCoal"] = MyPrefabLoad("rawCoal", 1);
-        LevelDict["rawIron"] = MyPrefabLoad("rawIron", 1);
-        LevelDict["rawLapis"] = MyPrefabLoad("rawLapis", 1);
-        LevelDict["rawGold"] = MyPrefabLoad("rawGold", 1);
-        LevelDict["rawJewel"] = MyPrefabLoad("rawJewel", 1);
+        this.exp = LoadPrefsInt("player_exp", 10);
+        this.money = LoadPrefsInt("player_money", 1000);
+        LevelDict["chest1"] = LoadPrefsInt("chest1", 1);
+        LevelDict["chest2"] = LoadPrefsInt("chest2", 1);
+        LevelDict["chest3"] = LoadPrefsInt("chest3", 1);
+        LevelDict["chest4"] = LoadPrefsInt("chest4", 1);
+        LevelDict["rawCoal"] = LoadPrefsInt("rawCoal", 1);
+        LevelDict["rawIron"] = LoadPrefsInt("rawIron", 1);
+        LevelDict["rawLapis"] = LoadPrefsInt("rawLapis", 1);
+        LevelDict["rawGold"] = LoadPrefsInt("rawGold", 1);
+        LevelDict["rawJewel"] = LoadPrefsInt("rawJewel", 1);
 
         RewardPanelReadyTime1 = PlayerPrefs.GetFloat("RewardPanelReadyTime1");
         RewardPanelReadyTime2 = PlayerPrefs.GetFloat("RewardPanelReadyTime2");
@@ -380,7 +380,7 @@ public class PlayerData {
 
     }
 
-    private static int MyPrefabLoad(string key, int def)
+    private static int LoadPrefsInt(string key, int def)
     {
         int g = def;
         if (PlayerPrefs.HasKey(key))
@@ -409,10 +409,10 @@ public class PlayerData {
 
     public static string getNowDateStr()
     {
-        return parseDateStr(DateTime.Now);
+        return formatDateStr(DateTime.Now);
 
     }
-    public static string parseDateStr(DateTime dt)
+    public static string formatDateStr(DateTime dt)
     {
         return dt.ToString("yyyy-MM-dd HH:mm:ss");
 
@@ -420,7 +420,7 @@ public class PlayerData {
     public static DateTime parseDate(string dateStr)
     {
 
-        // Expects the yyyy-MM-dd HH:mm:ss text written by parseDateStr.
+        // Expects the yyyy-MM-dd HH:mm:ss text written by formatDateStr.
         return Convert.ToDateTime(dateStr);
     }
 

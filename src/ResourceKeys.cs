@@ -24,7 +24,7 @@ public class ResourceKeys : MonoBehaviour
 
     public const string oreRock = "oreRock";
     public const string oreCoal = "oreCoal";
-    public const string oreIroe = "oreIron";
+    public const string oreIron = "oreIron";
     public const string oreLapis = "oreLapis";
     public const string oreGold = "oreGold";
     public const string oreGalena = "oreGalena";

@@ -23,7 +23,7 @@ public class ShopPanel : MonoBehaviour {
 
 	private List<UpPanel> upPanelList = new List<UpPanel>();
 
-	private GameObject UpPanel;
+	private GameObject upPanelPrefab;
 
 	private float time = 0f;
 
@@ -42,7 +42,7 @@ public class ShopPanel : MonoBehaviour {
 
 		playerData = PlayerData.Instance;
 
-		UpPanel = Resources.Load("UpPanel") as GameObject;
+		upPanelPrefab = Resources.Load("UpPanel") as GameObject;
 		initShop();
 		refreshButton();
 
@@ -146,7 +146,7 @@ public class ShopPanel : MonoBehaviour {
 		int levelVal = playerData.LevelDict[name];
 		int[] upMoney = playerData.LevelPayDict[name];
 
-		GameObject UpPanelObject = Instantiate(UpPanel, scrollRect.content.transform);
+		GameObject UpPanelObject = Instantiate(upPanelPrefab, scrollRect.content.transform);
 		UpPanel up = UpPanelObject.GetComponent<UpPanel>();
 		upPanelList.Add(up);
 		// Registering the row by name lets later upgrades update its text.

@@ -29,7 +29,7 @@ public class GameTests
         data.BaseAttack = 1;
         data.Initialize();
         data.language = 1;
-        data.DailyLongPanelShowStatus = 0;
+        data.DailyLoginPanelShowStatus = 0;
         data.ChestCloneList.Clear();
         data.RawCloneList.Clear();
         data.OreCloneList.Clear();
@@ -266,7 +266,7 @@ public class GameTests
         data.LevelDict["rawGold"] = 4;
         data.RewardPanelReadyTime2 = 12;
         data.Save();
-        PlayerPrefs.SetString("lastSaveDate", PlayerData.parseDateStr(DateTime.Now.AddHours(-1)));
+        PlayerPrefs.SetString("lastSaveDate", PlayerData.formatDateStr(DateTime.Now.AddHours(-1)));
         data.LoadSave();
         data.BaseAttack = 1;
         data.Initialize();
@@ -296,7 +296,7 @@ public class GameTests
     public void NewDayCountsAcrossAMonthsEnd()
     {
         DateTime monthEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMinutes(-1);
-        data.lastDayLoginTime = PlayerData.parseDateStr(monthEnd);
+        data.lastDayLoginTime = PlayerData.formatDateStr(monthEnd);
         data.calaIsNewDay();
         Assert.True(data.isNewDay);
     }
