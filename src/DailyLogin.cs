@@ -134,7 +134,6 @@ public class DailyLogin : MonoBehaviour
         dayTh.gouImage.enabled = false;
         dayTh.wenHaoImage.enabled = false;
         Button btn = dayTh.GetComponent<Button>();
-        GameObject that = gameObject;
         // Off-screen target above the top, captured when the tile is set up.
         Vector3 pos1 = new Vector3(transform.position.x, Screen.height * 2, transform.position.z);
         btn.onClick.AddListener(delegate
@@ -147,9 +146,9 @@ public class DailyLogin : MonoBehaviour
             playerData.money += money;
             playerData.SaveDayLogin();
 
-            that.transform.DOMove(pos1, 1).SetDelay(0.5f).SetEase(Ease.InOutElastic).OnComplete(() =>
+            transform.DOMove(pos1, 1).SetDelay(0.5f).SetEase(Ease.InOutElastic).OnComplete(() =>
             {
-                Destroy(that);
+                Destroy(gameObject);
             });
         });
 

@@ -250,8 +250,7 @@ public class PlayerData {
 
         // The offline time at the next start is measured from this timestamp, so it is refreshed
         // on every save.
-        string gjsj = getNowDateStr();
-        PlayerPrefs.SetString("lastSaveDate", gjsj);
+        PlayerPrefs.SetString("lastSaveDate", getNowDateStr());
 
         PlayerPrefs.SetFloat("RewardPanelReadyTime1", RewardPanelReadyTime1);
         PlayerPrefs.SetFloat("RewardPanelReadyTime2", RewardPanelReadyTime2);
@@ -290,8 +289,7 @@ public class PlayerData {
         // is written without PlayerPrefs.Save.
         loginTimes += 1;
 
-        string SaveDate = getNowDateStr();
-        PlayerPrefs.SetString("lastDayLoginTime", SaveDate);
+        PlayerPrefs.SetString("lastDayLoginTime", getNowDateStr());
         PlayerPrefs.SetInt("loginTimes", loginTimes);
     }
 
@@ -326,8 +324,7 @@ public class PlayerData {
             // yyyyMMdd read as an integer grows with every later calendar date, also across month
             // and year ends. Only a positive difference matters, not its size.
             string now = DateTime.Now.ToString("yyyyMMdd");
-            int ll = Int32.Parse(dayl);
-            if (Int32.Parse(now) - ll >= 1)
+            if (Int32.Parse(now) - Int32.Parse(dayl) >= 1)
             {
                 isNewDay = true;
             }
@@ -435,8 +432,7 @@ public class PlayerData {
         if (language == 1) {
 
             if (languageDict.ContainsKey(text.text)) {
-                string s = languageDict[text.text];
-                text.text = s;
+                text.text = languageDict[text.text];
             }
             
         }

@@ -108,12 +108,12 @@ public class RewardBox : MonoBehaviour
 	{
 		int screenWidth = Screen.width;
 		int screenHeight = Screen.height;
-		int yc = (int)Random.Range(screenHeight / 3, screenHeight * 2 / 3);
+		int yc = Random.Range(screenHeight / 3, screenHeight * 2 / 3);
 		Vector3 posStart = new Vector3(-screenWidth / 4, yc, 0);
 
-		int particleNum = (int)Random.Range(5, 8);
+		int particleNum = Random.Range(5, 8);
 		int dx = screenWidth / particleNum;
-		int dy = (int)Random.Range(screenHeight / 9, screenHeight * 2 / 9);
+		int dy = Random.Range(screenHeight / 9, screenHeight * 2 / 9);
 		// The path runs from a quarter screen left of the edge to past the right edge. For
 		// example, width 1080 with 6 particles gives dx 180 and num 1620 / 180 + 1 = 10 points,
 		// from x -270 to 1350.

@@ -34,7 +34,7 @@ public class Spawn : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         playerData = PlayerData.Instance;
         playerData.spawn = this;
         // Row of levelDropMap. There are 13 rows (0–12), so player level must stay below 325.

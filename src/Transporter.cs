@@ -35,8 +35,7 @@ public class Transporter : MonoBehaviour
         {
             Vector3 pos = pos0 + sizeX * i * direction;
             Debug.Log(i + "位置：" + pos);
-            GameObject g = Instantiate(target, pos, target.transform.rotation, transform);
-            objs[i] = g;
+            objs[i] = Instantiate(target, pos, target.transform.rotation, transform);
             // Slot for a recycled tile. With count 1 it stays at pos0.
             last_pos0 = pos;
         }
@@ -59,7 +58,7 @@ public class Transporter : MonoBehaviour
         if ((objs[0].transform.position - pos0).sqrMagnitude > sizeX * sizeX)
         {
 
-            objs[0].transform.position = last_pos0; ;
+            objs[0].transform.position = last_pos0;
             GameObject temp = objs[0];
             for (int i = 0; i < count - 1; i++)
             {
