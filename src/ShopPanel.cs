@@ -42,7 +42,7 @@ public class ShopPanel : MonoBehaviour {
 
 		playerData = PlayerData.Instance;
 
-		upPanelPrefab = Resources.Load("UpPanel") as GameObject;
+		upPanelPrefab = Resources.Load(ResourceKeys.UpPanel) as GameObject;
 		initShop();
 		refreshButton();
 
@@ -117,15 +117,15 @@ public class ShopPanel : MonoBehaviour {
 
 	private void initShop()
 	{
-		Sprite sprite1 = Resources.Load("image/chest1", typeof(Sprite)) as Sprite;
-		Sprite sprite2 = Resources.Load("image/chest2", typeof(Sprite)) as Sprite;
-		Sprite sprite3 = Resources.Load("image/chest3", typeof(Sprite)) as Sprite;
-		Sprite sprite4 = Resources.Load("image/chest4", typeof(Sprite)) as Sprite;
-		Sprite sprite5 = Resources.Load("image/coal", typeof(Sprite)) as Sprite;
-		Sprite sprite6 = Resources.Load("image/iron", typeof(Sprite)) as Sprite;
-		Sprite sprite7 = Resources.Load("image/gold", typeof(Sprite)) as Sprite;
-		Sprite sprite8 = Resources.Load("image/lapis", typeof(Sprite)) as Sprite;
-		Sprite sprite9 = Resources.Load("image/diam", typeof(Sprite)) as Sprite;
+		Sprite sprite1 = Resources.Load(ResourceKeys.imageChest1, typeof(Sprite)) as Sprite;
+		Sprite sprite2 = Resources.Load(ResourceKeys.imageChest2, typeof(Sprite)) as Sprite;
+		Sprite sprite3 = Resources.Load(ResourceKeys.imageChest3, typeof(Sprite)) as Sprite;
+		Sprite sprite4 = Resources.Load(ResourceKeys.imageChest4, typeof(Sprite)) as Sprite;
+		Sprite sprite5 = Resources.Load(ResourceKeys.imageCoal, typeof(Sprite)) as Sprite;
+		Sprite sprite6 = Resources.Load(ResourceKeys.imageIron, typeof(Sprite)) as Sprite;
+		Sprite sprite7 = Resources.Load(ResourceKeys.imageGold, typeof(Sprite)) as Sprite;
+		Sprite sprite8 = Resources.Load(ResourceKeys.imageLapis, typeof(Sprite)) as Sprite;
+		Sprite sprite9 = Resources.Load(ResourceKeys.imageDiam, typeof(Sprite)) as Sprite;
 
 		// The call order sets the row order in the scroll list.
 		initNewPanel("chest1", sprite1);
